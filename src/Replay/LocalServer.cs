@@ -1,0 +1,13 @@
+using System.Net.Sockets;
+
+
+namespace Elrevex.Replay
+{
+    /// <summary>
+    /// Has no members, so it adds no behaviour.
+    /// </summary>
+    class LocalServer 
+    {
+
+    }
+}
