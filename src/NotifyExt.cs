@@ -81,7 +81,7 @@ namespace Elrevex
         /// Send failures are logged and swallowed, so callers on the main loop never see an
         /// exception.
         /// </summary>
-        public void SendNotify(NotifyId notify, byte[] data)
+        public void SendNotify(NotifyId notify, byte[] data = null)
         {
             try
             {

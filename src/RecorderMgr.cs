@@ -386,6 +386,7 @@ namespace Elrevex
                         // The host receives the full path only when the save succeeds; a failed
                         // save sends a result of false and no path.
                         NotifyExt.Get().SendNotify(NotifyExt.NotifyId.RECORD_RESULT_NOTIFY, RecordResultNotify.SerializeToBytes(notify));
+                        OnRecordResultEvent(filePath, true);
                     }
                     else
                     {
@@ -393,6 +394,7 @@ namespace Elrevex
                         RecordResultNotify notify = new RecordResultNotify();
                         notify.Result = false;
                         NotifyExt.Get().SendNotify(NotifyExt.NotifyId.RECORD_RESULT_NOTIFY, RecordResultNotify.SerializeToBytes(notify));
+                        OnRecordResultEvent(filePath, false);
                     }
                 }
             }
