@@ -124,8 +124,7 @@ namespace Elrevex
                                                drawReq.X, drawReq.Y, drawReq.Width, drawReq.Height, drawReq.Size));
 
 					// 打印
-					Draw(drawReq.X, drawReq.Y, drawReq.Width, drawReq.Height, drawReq.Size);
-					rsp.Result = true;
+					rsp.Result = Draw(drawReq.X, drawReq.Y, drawReq.Width, drawReq.Height, drawReq.Size);
 				}
 			}
             catch (Exception e)
