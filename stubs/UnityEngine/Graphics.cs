@@ -43,15 +43,6 @@ namespace UnityEngine
             }
         }
 
-        internal static void ClearDrawn()
-        {
-            lock (s_lock)
-            {
-                s_drawing = new List<(Rect rect, Texture texture)>();
-                s_lastDrawn = new (Rect rect, Texture texture)[0];
-            }
-        }
-
         internal static (Rect rect, Texture texture)[] LastDrawn()
         {
             lock (s_lock)

@@ -69,16 +69,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>For tests: destroys every live object (OnDestroy runs, OnApplicationQuit does not) and forgets what was drawn.</summary>
-        public static void Reset()
-        {
-            lock (s_passLock)
-            {
-                Registry.DestroyAll();
-                Graphics.ClearDrawn();
-            }
-        }
-
         /// <summary>What the last completed repaint drew, in order: Graphics.DrawTexture calls and GUI.Button images.</summary>
         public static IReadOnlyList<(Rect rect, Texture texture)> LastDrawn
         {
@@ -89,12 +79,6 @@ namespace UnityEngine
         public static IReadOnlyList<GameObject> LiveGameObjects
         {
             get { return Registry.GameObjects(); }
-        }
-
-        /// <summary>Whether the object (game object, component or asset) has been destroyed.</summary>
-        public static bool IsDestroyed(Object obj)
-        {
-            return obj.m_destroyed;
         }
 
         private static void GuiPass(MonoBehaviour[] behaviours, Event e)

@@ -54,24 +54,5 @@ namespace UnityEngine
                 }
             }
         }
-
-        public int childCount
-        {
-            get
-            {
-                lock (Registry.Lock)
-                {
-                    return m_children.Count;
-                }
-            }
-        }
-
-        public Transform GetChild(int index)
-        {
-            lock (Registry.Lock)
-            {
-                return m_children[index];
-            }
-        }
     }
 }
