@@ -81,7 +81,7 @@ namespace Elrevex
                 if (req.CloseButton != null)
                 {
                     var name = req.CloseButton.Name;
-                    // Closing an unknown name leaves Result as it was and only logs nothing.
+                    // Closing a known name answers true; an unknown name leaves Result false.
                     if (!string.IsNullOrEmpty(name))
                     {
                         UIButton obj;
@@ -89,6 +89,7 @@ namespace Elrevex
                         {
                             s_buttons.Remove(name);
                             UnityEngine.Object.DestroyImmediate(obj.m_gameObject);
+                            rsp.Result = true;
                         }
                     }
                     else

@@ -83,7 +83,9 @@ namespace Elrevex.Tests
             change.Name = "unknown";
             Assert.False(Game.Send(new RequestMsg { Cmd = RequestCmd.CmdChangeButton, ChangeButton = change }).Result);
 
-            Game.Send(new RequestMsg { Cmd = RequestCmd.CmdCloseButton, CloseButton = new CloseButtonReq { Name = "play" } });
+            var close = new RequestMsg { Cmd = RequestCmd.CmdCloseButton, CloseButton = new CloseButtonReq { Name = "play" } };
+            Assert.True(Game.Send(close).Result);
+            Assert.False(Game.Send(close).Result);
             Host.Click(310, 105);
             Assert.True(Game.None(NotifyExt.NotifyId.BUTTON_CLICK_NOTIFY));
             Assert.DoesNotContain(Host.LiveGameObjects, go => go.name == "Elrevex_UIButton_play");
