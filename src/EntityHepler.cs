@@ -116,12 +116,14 @@ namespace Elrevex
          
 
         /// <summary>
-        /// Frames are applied in order, so state holds everything before the frame that starts the
-        /// turn; that frame is not applied. For example, if turn 3 begins in frame 7, frames 0 to 6
-        /// are applied and 7 is returned.
+        /// Frames are applied in order from an empty state, so state holds everything before the
+        /// frame that starts the turn; that frame is not applied. For example, if turn 3 begins in
+        /// frame 7, frames 0 to 6 are applied and 7 is returned.
         /// </summary>
         private int StepToRound(int round)
         {
+            m_entitys.Clear();
+            m_player.Clear();
             int step = 0;
             foreach (var rawData in m_record.GetRecordFrames())
             {

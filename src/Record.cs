@@ -356,7 +356,7 @@ namespace Elrevex
         {
             try
             {
-                using (BinaryReader reader = new BinaryReader(new FileStream(path, FileMode.Open)))
+                using (BinaryReader reader = new BinaryReader(new FileStream(path, FileMode.Open, FileAccess.Read)))
                 {
                     // A file whose first four bytes are not the marker is rejected before any
                     // field is changed.
@@ -378,6 +378,7 @@ namespace Elrevex
                     this.FriendSideName = recordFile.FriendName;
                     this.FriendSideRankInfo = recordFile.FriendRank;
                     this.SessionRecord = recordFile.SessionInfo;
+                    this.IsSpectator = recordFile.IsSpectator;
 
                     this.OpponentSideGameAccountId = DecodeBnetGameAccountId(recordFile.OppAcid);
                     this.OpponentSideName = recordFile.OppName;

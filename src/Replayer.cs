@@ -249,8 +249,8 @@ namespace Elrevex
 					/// send CREATE_GAME 
 					SendBytes(m_goRoundCreateGame);
 					// Cleared so a second game-state request will not send the create-game packet
-					// again. That later request takes the plain branch and restarts the clock from
-					// zero.
+					// again. That later request takes the plain branch, stops the earlier timer and
+					// restarts the clock from zero.
 					m_goRoundCreateGame = null;
 					
 					/// duration is 3 secounds, to prepare ui 
@@ -267,6 +267,7 @@ namespace Elrevex
 					m_beginTime = DateTime.Now.Ticks;
 				}
 
+				m_timer?.TimerStop();
 				m_timer = new U3DTimer("Replay", OnReplayTimer, null, null);
 				m_timer.TimerStart();
 
@@ -695,8 +696,9 @@ namespace Elrevex
 						if (backup != null)
 						{
 							Util.LogInfo(String.Format("backup rank info, id : {0}", gameAccountId));
-							m_rankBackup[player] = backup;
 						}
+						// An empty field is kept as null, so recovery empties it again.
+						m_rankBackup[player] = backup;
 					}
 					SetAccoutField(gameAccountId, RANKED_MEDAL_FIELD_ID, raw);
 
@@ -816,8 +818,8 @@ namespace Elrevex
 		private void CheckReplayStarted()
 		{
 			// The first turn change after preparation marks playback as started. Later turn
-			// changes do nothing here, because the status is then already replaying.
-			if (m_status != Status.IDLE && m_status != Status.REPLAYING)
+			// changes do nothing here, nor do those that come while a stop or switch is under way.
+			if (m_status == Status.REPLAY_PREPARING)
 			{
 				ChangeStatus(Status.REPLAYING);
 				if (m_startType == StartType.Normal)
@@ -1008,6 +1010,7 @@ namespace Elrevex
 				{
 					Util.LogErr("get a replay connected, but record is null");
 					clientId.Close();
+					m_listen.BeginAccept(OnAccept, null);
 					return;
 				}
 
@@ -1120,13 +1123,14 @@ namespace Elrevex
 						}
 
 						// The switch path leaves the status as the new preparation sets it. The
-						// end notification goes out only when the replay really stops.
+						// end notification goes out only when the replay really stops, or when
+						// that preparation fails.
 						if (m_isSwitch)
 						{
 							Util.LogInfo(String.Format("switch round: {0}", m_startRound));
-							PreparReplay(m_record, m_startRound);
+							m_isSwitch = PreparReplay(m_record, m_startRound);
 						}
-						else
+						if (!m_isSwitch)
 						{
 							// Already false in this branch. Setting it keeps both reset fields
 							// next to each other.

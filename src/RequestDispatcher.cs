@@ -17,9 +17,6 @@ namespace Elrevex
     {
         public static RequestDispatcher s_instance = new RequestDispatcher();
 
-        // main loop request handle finish ctrl
-        private ManualResetEvent m_requestFinish = new ManualResetEvent(false);
-
         // u3d main loop timer
         private U3DTimer m_dispatchTimer;
 
@@ -35,6 +32,8 @@ namespace Elrevex
             private object m_lock = new object();
             public RequestMsg request;
             public ResponMsg respon;
+            // main loop request handle finish ctrl, one per request
+            public ManualResetEvent finish = new ManualResetEvent(false);
 
             private bool m_isValid = true;
 
@@ -191,7 +190,7 @@ namespace Elrevex
                     if (req.IsValid())
                     {
                         // notify main thread
-                        m_requestFinish.Set();
+                        req.finish.Set();
                     }
                 }
             }
@@ -216,7 +215,7 @@ namespace Elrevex
         private void WaitHandler(RequestInternal msg)
         {
             Util.LogInfo("wait for handler process request");
-            if (!m_requestFinish.WaitOne(20000))
+            if (!msg.finish.WaitOne(20000))
             {
                 msg.Invalid();
                 throw new Exception("wait handler time out!");
@@ -290,8 +289,6 @@ namespace Elrevex
         {
             lock (m_lock)
             {
-                // reset wait signal
-                m_requestFinish.Reset();
                 // push the request to queue
                 m_requestQueue.Enqueue(req);
             }

@@ -10,7 +10,7 @@ namespace Elrevex
     {
         /// <summary>
         /// The button name is the key. Creating a button with an existing name replaces the map
-        /// entry without destroying the older object.
+        /// entry and destroys the older object.
         /// </summary>
         static Dictionary<string, UIButton> s_buttons = new Dictionary<string, UIButton>();
 
@@ -157,6 +157,11 @@ namespace Elrevex
                 return false;
             }
             UnityEngine.Object.DontDestroyOnLoad(gameObject);
+            UIButton old;
+            if (s_buttons.TryGetValue(name, out old))
+            {
+                UnityEngine.Object.DestroyImmediate(old.m_gameObject);
+            }
             s_buttons[name] = button;
             return true;
         }
@@ -169,16 +174,23 @@ namespace Elrevex
                 m_y = y;
                 m_width = width;
                 m_height = height;
-                // The whole file is read into memory; a missing or locked file makes LoadImage
-                // return false.
-                using (BinaryReader bin = new BinaryReader(new FileStream(path, FileMode.Open)))
+                // The whole file is read into memory; a missing or locked file, or one that is not
+                // an image, makes LoadImage return false.
+                using (BinaryReader bin = new BinaryReader(new FileStream(path, FileMode.Open, FileAccess.Read)))
                 {
                     var data = bin.ReadBytes((int)bin.BaseStream.Length);
                     Util.LogInfo($"image len : {data.Length}");
+                    if (m_image != null)
+                    {
+                        UnityEngine.Object.DestroyImmediate(m_image);
+                    }
                     m_image = new Texture2D(width, height);
                     // LoadImage resizes the texture to the image's own size, so width and height
                     // only set the button's on-screen rectangle.
-                    m_image.LoadImage(data);
+                    if (!m_image.LoadImage(data))
+                    {
+                        return false;
+                    }
                 }
                 return true;
             }

@@ -48,14 +48,15 @@ namespace Elrevex
                 // 挂为PegUI的子节点
                 try
                 {
-                    // If PegUI is unavailable, the drawer object already exists but m_isInited
-                    // stays false, so a retry creates another drawer.
+                    // If PegUI is unavailable, the drawer object is destroyed and m_isInited
+                    // stays false, so a retry creates the drawer again.
                     uiDrawer.transform.parent = PegUI.Get().gameObject.transform;
                     m_go = uiDrawer;
                 }
                 catch (Exception e)
                 {
                     Util.LogErr(string.Format("set drawer transform parent err: {0}", e.Message));
+                    GameObject.DestroyImmediate(uiDrawer);
 					rsp.Result = false;
 					return;
                 }
@@ -149,7 +150,7 @@ namespace Elrevex
         }
 
         /// <summary>
-        /// Only drops the texture reference; the shared memory stays mapped.
+        /// Only destroys the texture; the shared memory stays mapped.
         /// </summary>
         public void Clear()
         {
@@ -265,6 +266,10 @@ namespace Elrevex
 
         public void CloseUI()
         {
+			if (m_image != null)
+			{
+				DestroyImmediate(m_image);
+			}
 			m_image = null;
         }
 

@@ -21,10 +21,10 @@ namespace Elrevex.Tests
             Game.Me.GetHearthstoneGameAccount().SetGameField(22, new byte[] { 3, 4, 5 });
         }
 
-        public static Match Start(GameType type, bool setup = true, bool tutorial = false)
+        public static Match Start(GameType type, bool setup = true, bool tutorial = false, bool spectator = false)
         {
             var mgr = GameMgr.Get();
-            (mgr.GameType, mgr.FormatType, mgr.Spectator, mgr.Tutorial) = (type, FormatType.FT_STANDARD, false, tutorial);
+            (mgr.GameType, mgr.FormatType, mgr.Spectator, mgr.Tutorial) = (type, FormatType.FT_STANDARD, spectator, tutorial);
             SceneMgr.Get().SetNextMode(SceneMgr.Mode.GAMEPLAY);
             Game.Frames();
             Game.Drain();
@@ -211,12 +211,13 @@ namespace Elrevex.Tests
         {
             var draft = new CollectionDeck { ID = 9200, Name = "Draft", HeroCardID = "HERO_05" };
             DraftManager.Get().SetDraftDeck(draft);
-            Match.Start(GameType.GT_ARENA).CreateGame();
+            Match.Start(GameType.GT_ARENA, spectator: true).CreateGame();
             Match.Leave();
+            GameMgr.Get().Spectator = false;
             var leftPath = Match.Saved();
             var leftRecord = new Record();
             Assert.True(leftRecord.ParseFromFile(leftPath));
-            Assert.Equal(GameResult.UNKNOW, leftRecord.Result);
+            Assert.Equal((GameResult.UNKNOW, true), (leftRecord.Result, leftRecord.IsSpectator));
             Assert.Equal("Draft", Match.ReadFile(leftPath).DeckName);
 
             var replacedMatch = Match.Start(GameType.GT_CASUAL);

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using PegasusGame;
 using PegasusShared;
@@ -289,6 +290,44 @@ namespace Elrevex.Tests
             {
                 Leave(client);
             }
+        }
+
+        [Fact]
+        public void SwitchThatCannotSpectateAgainEndsTheReplay()
+        {
+            var (_, path) = MakeRecord(PegasusShared.GameType.GT_RANKED);
+            var patrons = (List<BnetPlayer>)typeof(FiresideGatheringManager).GetField("m_pendingPatrons", BindingFlags.Instance | BindingFlags.NonPublic)
+                .GetValue(FiresideGatheringManager.Get());
+            Game.Drain();
+            Client client = null;
+            try
+            {
+                Assert.True(Start(path, 1).Result);
+                client = new Client();
+                client.Send(22, 1);
+                client.Next();
+                Join().RaiseTurnChanged(0, 1);
+                // a patron with the same low ids keeps the target out of the gathering
+                patrons.Clear();
+                FiresideGatheringManager.Get().AddPendingPatron(Game.NewPlayer("Other#3", 9, 100, 9, 300));
+                Assert.True(Game.Send(new RequestMsg { Cmd = RequestCmd.CmdReplaySwitchRound, ReplaySwitch = new ReplaySwitchRoundRequst { Round = 2 } }).Result);
+                Assert.Equal(UserData, ReplayEndedNotify.Deserialize(Game.Expect(NotifyExt.NotifyId.REPLAY_END_NOTIFY)).UserData);
+                Assert.False(ReplayerMgr.Get().IsReplayRunning());
+            }
+            finally
+            {
+                patrons.Clear();
+                Leave(client);
+            }
+        }
+
+        [Fact]
+        public void TurnHistoryIsTheSameWhenAskedAgain()
+        {
+            var helper = new EntityHelper(MakeRecord(PegasusShared.GameType.GT_RANKED).record);
+            Assert.True(helper.GetCreateGamePowerHistoryForm(2, out _, out _));
+            Assert.True(helper.GetCreateGamePowerHistoryForm(2, out var again, out int index));
+            Assert.Equal((3, 2), (index, again.List[0].CreateGame.Players.Count));
         }
 
         [Fact]

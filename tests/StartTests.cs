@@ -1,6 +1,8 @@
 using System.Linq;
 using System.Net;
 using System.Net.NetworkInformation;
+using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace Elrevex.Tests
@@ -15,6 +17,18 @@ namespace Elrevex.Tests
             Assert.False(Game.Send(RequestCmd.CmdUnknow).Result);
             Assert.False(Game.Send(RequestCmd.CmdInstallWinMsgHook).Result);
             Assert.False(ResponMsg.Deserialize(Game.SendBytes(new byte[] { 0x0A })).Result);
+        }
+
+        [Fact]
+        public void RequestsDispatchedTogetherEachGetTheirOwnAnswer()
+        {
+            var requests = new[] { RequestCmd.CmdGetVersion, RequestCmd.CmdGetScene }
+                .Select(cmd => Task.Run(() => ResponMsg.Deserialize(RequestDispatcher.Dispatch(RequestMsg.SerializeToBytes(new RequestMsg { Cmd = cmd })))))
+                .ToArray();
+            Thread.Sleep(200);
+            while (!Task.WaitAll(requests, 1))
+                UnityEngine.Host.RunFrame();
+            Assert.All(requests, request => Assert.True(request.Result.Result));
         }
 
         [Fact]

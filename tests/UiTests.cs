@@ -83,6 +83,7 @@ namespace Elrevex.Tests
             change.Name = "unknown";
             Assert.False(Game.Send(new RequestMsg { Cmd = RequestCmd.CmdChangeButton, ChangeButton = change }).Result);
 
+            Assert.True(CreateButton("play", 500).Result);
             var close = new RequestMsg { Cmd = RequestCmd.CmdCloseButton, CloseButton = new CloseButtonReq { Name = "play" } };
             Assert.True(Game.Send(close).Result);
             Assert.False(Game.Send(close).Result);
