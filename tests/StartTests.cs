@@ -23,11 +23,15 @@ namespace Elrevex.Tests
         public void RequestsDispatchedTogetherEachGetTheirOwnAnswer()
         {
             var requests = new[] { RequestCmd.CmdGetVersion, RequestCmd.CmdGetScene }
-                .Select(cmd => Task.Run(() => ResponMsg.Deserialize(RequestDispatcher.Dispatch(RequestMsg.SerializeToBytes(new RequestMsg { Cmd = cmd })))))
+                .Select(cmd => Task.Factory.StartNew(() => ResponMsg.Deserialize(RequestDispatcher.Dispatch(RequestMsg.SerializeToBytes(new RequestMsg { Cmd = cmd }))),
+                                                     TaskCreationOptions.LongRunning))
                 .ToArray();
             Thread.Sleep(200);
-            while (!Task.WaitAll(requests, 1))
-                UnityEngine.Host.RunFrame();
+            while (!requests.All(request => request.IsCompleted))
+            {
+                Game.Frames();
+                Thread.Sleep(50);
+            }
             Assert.All(requests, request => Assert.True(request.Result.Result));
         }
 
